@@ -9,20 +9,6 @@ using Scribbles.UI;
 namespace Scribbles.Editor
 {
     /// <summary>
-    /// The kind of mark the latest stroke completed or started, returned by StrokeVerify.
-    /// </summary>
-    public enum EditMarkRecoed
-    {
-        DeleteMark
-      , InsertMark
-      , MoveLeftMark
-      , MoveRightMark
-      , charOverwritePartial
-      , charOverwriteDone
-    }
-
-
-    /// <summary>
     /// This class is responsible for listening to the StrokesAddedEvent from the
     /// Ink object on the editor window
     /// </summary>

@@ -1,3 +1,4 @@
+using System.Drawing;
 using Microsoft.Ink;
 using Agilix.Ink;
 using Scribbles.UI;
@@ -84,6 +85,48 @@ namespace Scribbles.Editor
 
     }
 
+    #endregion
+
+    #region Private Methods
+    /// <summary>
+    /// Determine if the passed in stroke is a caret drawn under a gap between words
+    /// </summary>
+    /// <param name="s">The ink stroke to check out</param>
+    /// <param name="lines">The lines of the notebook</param>
+    /// <returns>True if the stroke is an insert mark, false otherwise</returns>
+    private bool IsInsertMark(Stroke s, NoteLine[] lines)
+    {
+      NoteLine majorLine = majorityIntersection(s, lines);
+      if (majorLine == null || !charReco(s, '^'))
+      {
+        return false;
+      }
+
+      //the caret's tip is its highest point
+      Point[] pts = s.GetPoints();
+      Point tip = pts[0];
+      foreach (Point pt in pts)
+      {
+        if (pt.Y < tip.Y)
+        {
+          tip = pt;
+        }
+      }
+
+      _insertPosition = checkPositionInLine(tip, majorLine);
+      if (_insertPosition == -1)
+      {
+        return false;
+      }
+
+      // Gap 0 has no word before it, and the gap after the last word has none after it.
+      _prevWord = (_insertPosition > 0) ?
+        (InkWordElement)majorLine.WordElements[_insertPosition - 1] : null;
+      _nextWord = (_insertPosition < majorLine.WordElements.Count) ?
+        (InkWordElement)majorLine.WordElements[_insertPosition] : null;
+      _insertMarks.Add(s);
+      return true;
+    }
     #endregion
 
     #region Properties

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using Microsoft.Ink;
-using Microsoft.Ink.Helper;
 using Agilix;
 using Agilix.Ink;
 

@@ -757,6 +757,13 @@ namespace Scribbles.UI
             perference.Show();
         }
 
+        private void ScribblesUI_Move(object sender, System.EventArgs e)
+        {
+            // An open floating ink box follows the window by as much as it moved.
+            noteBox.OnParentMove(Left - lastLocation.X, Top - lastLocation.Y);
+            lastLocation = Location;
+        }
+
         private void menuItem10_Click(object sender, System.EventArgs e)
         {
             // The Options menu item and the toolbar button share the same behaviour.
