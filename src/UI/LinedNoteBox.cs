@@ -952,6 +952,9 @@ namespace Scribbles.UI
 			{
 				FileStream filestream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
 				Agilix.Ink.Note.Document tempDocument = new Agilix.Ink.Note.Document();
+				// Loaded first, so a file that is not a note leaves the shown document and its
+				// handlers as they were.
+				tempDocument.Load(filestream);
 				// Handlers move to the new document so that status updates keep coming from the
 				// document being shown.
 				Document.RecognitionChanged         -= _documentRecognitionChanged;
@@ -962,10 +965,8 @@ namespace Scribbles.UI
 				tempDocument.BackgroundAnalysisStopped  += _documentAnalysisStopped;
 				tempDocument.StartBackgroundAnalysis();
 
-				// The temporary document is analysed before Load, so the wait covers only its
-				// empty state.
+				// The wait brings the loaded document's analysis up to date before it is shown.
 				tempDocument.WaitForBackgroundAnalysis();
-				tempDocument.Load(filestream);
 				Document = tempDocument;
 				Modified = true;
 				filestream.Close();

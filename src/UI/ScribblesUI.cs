@@ -773,8 +773,8 @@ namespace Scribbles.UI
         private void menuItem5_Click(object sender, System.EventArgs e)
         {
             // This relative path is resolved against the current working directory, not the
-            // executable's folder.
-            string helpFile = "help\\scribbles.hlp";
+            // executable's folder; Path.Combine puts in the folder separator of the system.
+            string helpFile = System.IO.Path.Combine("help", "scribbles.hlp");
 
             if (System.IO.File.Exists(helpFile))
             {

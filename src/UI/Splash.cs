@@ -15,6 +15,7 @@ namespace Scribbles.UI
 		public Splash()
 		{
 			InitializeComponent();
+			Application.Idle += new EventHandler(Application_Idle);
 		}
 
 		private void InitializeComponent()
@@ -47,6 +48,20 @@ namespace Scribbles.UI
 			this.TopMost = true;
 			this.Click += new System.EventHandler(this.Splash_Click);
 			this.ResumeLayout(false);
+		}
+
+		private void Application_Idle(object sender, EventArgs e)
+		{
+			// Kept in front of the main window once that shows, as a top-most window is.
+			foreach (Form form in Application.OpenForms)
+			{
+				if (form != this && form.Visible)
+				{
+					Application.Idle -= new EventHandler(Application_Idle);
+					BringToFront();
+					return;
+				}
+			}
 		}
 
 		private void Splash_Click(object sender, System.EventArgs e)

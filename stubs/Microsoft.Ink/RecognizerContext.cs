@@ -170,7 +170,7 @@ namespace Microsoft.Ink
             if (length < chord * 1.1)
             {
                 // a straight line
-                return h >= w ? 'i' : 't';
+                return h >= w ? 'l' : 't';
             }
             confidence = RecognitionConfidence.Poor;
             if (turns >= 3)
