@@ -35,6 +35,16 @@ namespace Scribbles.Tests
             Page.Drag(page.Note, new Point(x - 8, tip + 20), new Point(x, tip), new Point(x + 8, tip + 20));
         }
 
+        /// <summary>
+        /// ( before the word's box and ) after it.
+        /// </summary>
+        static void Brackets(Page page, Rectangle word)
+        {
+            int top = word.Top - 4, bottom = word.Bottom + 4;
+            Page.Drag(page.Note, new Point(word.Left - 4, top), new Point(word.Left - 10, (top + bottom) / 2), new Point(word.Left - 4, bottom));
+            Page.Drag(page.Note, new Point(word.Right + 4, top), new Point(word.Right + 10, (top + bottom) / 2), new Point(word.Right + 4, bottom));
+        }
+
         static FloatingInkBox Box(Page page)
         {
             return Page.Field<FloatingInkBox>(page.Note, "_floatingInkBox");
@@ -125,9 +135,7 @@ namespace Scribbles.Tests
             using (Page page = Editing("ol", "lo", "cc"))
             {
                 Rectangle lo = page.WordBox(1), cc = page.WordBox(2);
-                int top = Page.Baseline(0) - 24, bottom = Page.Baseline(0) + 2;
-                Page.Drag(page.Note, new Point(lo.Left - 4, top), new Point(lo.Left - 10, (top + bottom) / 2), new Point(lo.Left - 4, bottom));
-                Page.Drag(page.Note, new Point(lo.Right + 4, top), new Point(lo.Right + 10, (top + bottom) / 2), new Point(lo.Right + 4, bottom));
+                Brackets(page, lo);
                 Page.Drag(page.Note, new Point(lo.Left + lo.Width / 2, lo.Top + 6), new Point(cc.Right + 20, lo.Top + 6));
                 Assert.Equal("ol cc lo", page.Text());
             }
@@ -139,24 +147,10 @@ namespace Scribbles.Tests
             using (Page page = Editing("ol", "lo", "cc"))
             {
                 Rectangle lo = page.WordBox(1);
-                int top = Page.Baseline(0) - 24, bottom = Page.Baseline(0) + 2;
-                Page.Drag(page.Note, new Point(lo.Left - 4, top), new Point(lo.Left - 10, (top + bottom) / 2), new Point(lo.Left - 4, bottom));
-                Page.Drag(page.Note, new Point(lo.Right + 4, top), new Point(lo.Right + 10, (top + bottom) / 2), new Point(lo.Right + 4, bottom));
-                Form message = null;
-                System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
-                user.Interval = 200;
-                user.Tick += delegate
-                {
-                    user.Stop();
-                    foreach (Form form in Application.OpenForms)
-                    {
-                        message = form;
-                    }
-                    message.Close();
-                };
-                user.Start();
+                Brackets(page, lo);
+                Form[] message = Page.CloseNextDialog(delegate(Form form) { form.Close(); });
                 Page.Drag(page.Note, new Point(lo.Left + 2, lo.Top + 6), new Point(lo.Right - 2, lo.Top + 6));
-                Assert.Equal("MessageBoxForm", message.GetType().Name);
+                Assert.Equal("MessageBoxForm", message[0].GetType().Name);
                 Assert.Equal("ol lo cc", page.Text());
             }
         }

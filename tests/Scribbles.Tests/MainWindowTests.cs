@@ -67,22 +67,10 @@ namespace Scribbles.Tests
         {
             using (Page page = new Page())
             {
-                Splash about = null;
-                System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
-                user.Interval = 200;
-                user.Tick += delegate
-                {
-                    user.Stop();
-                    foreach (Form form in Application.OpenForms)
-                    {
-                        about = about ?? form as Splash;
-                    }
-                    Page.Call(about, "OnClick", EventArgs.Empty);
-                };
-                user.Start();
+                Form[] about = Page.CloseNextDialog(delegate(Form form) { Page.Call(form, "OnClick", EventArgs.Empty); });
                 page.Click("aboutScribbles_Click");
-                Assert.NotNull(about);
-                Assert.False(about.Visible);
+                Assert.IsType<Splash>(about[0]);
+                Assert.False(about[0].Visible);
             }
         }
 

@@ -173,6 +173,28 @@ namespace Scribbles.Tests
             get { return Field<StatusBar>(Window, "statusBar").Panels[1].Text; }
         }
 
+        /// <summary>
+        /// Once the dialog about to open is up, the user closes it: the form opened last is handed
+        /// to close, and then back through the array.
+        /// </summary>
+        public static Form[] CloseNextDialog(Action<Form> close)
+        {
+            Form[] dialog = new Form[1];
+            System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
+            user.Interval = 200;
+            user.Tick += delegate
+            {
+                user.Stop();
+                foreach (Form form in Application.OpenForms)
+                {
+                    dialog[0] = form;
+                }
+                close(dialog[0]);
+            };
+            user.Start();
+            return dialog;
+        }
+
         public static void Pump(int milliseconds)
         {
             Stopwatch watch = Stopwatch.StartNew();
