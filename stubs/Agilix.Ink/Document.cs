@@ -266,9 +266,10 @@ namespace Agilix.Ink.Note
                         WriteBox(writer, "W", word);
                         foreach (int id in word.StrokeIds)
                         {
-                            if (ids.Contains(id))
+                            int index = ids.IndexOf(id);
+                            if (index >= 0)
                             {
-                                writer.Write(" " + ids.IndexOf(id));
+                                writer.Write(" " + index);
                             }
                         }
                         writer.WriteLine();
