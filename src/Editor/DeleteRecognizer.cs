@@ -52,12 +52,12 @@ namespace Scribbles.Editor
       NoteLine referenceLine = null;
 
       // A polyline cusp count is used as a rough test that the stroke is a line rather than a
-      // letter.
+      // letter: a straight line has its two ends, a letter or scribble turns many times.
       int [] cusps = s.PolylineCusps;
       Trace.WriteLine("Number of Cusp Detected: " + cusps.Length);
 
       //Let's first check the shape of the stroke by its number of cusps
-      if((cusps.Length > 2) || (cusps.Length < 6))
+      if((cusps.Length >= 2) && (cusps.Length < 6))
       {
         Rectangle strokeBox = s.GetBoundingBox();
         //Now check the dimensions, do not care if it is too long, horizontally

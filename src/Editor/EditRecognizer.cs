@@ -266,8 +266,8 @@ namespace Scribbles.Editor
 
             _strokesToReco.Remove(ss);
 
-            // Throws if the recognizer returns an empty top string.
-            return rr.TopString[0];
+            // An empty top string gives a blank, which is no letter.
+            return rr.TopString.Length > 0 ? rr.TopString[0] : ' ';
         }
 
         /// <summary>
@@ -295,12 +295,13 @@ namespace Scribbles.Editor
         /// <returns>The recognition confidence of the strokes currently stored in the recognizer</returns>
         protected RecognitionConfidence getConfidence(Strokes ss)
         {
-            // Unlike the other helpers, the strokes are left in the context's collection after
-            // this call.
+            // As in the other helpers, the strokes are in the context's collection only for the
+            // call.
             _strokesToReco.Add(ss);
 
             RecognitionStatus status;
             RecognitionResult rr = _rc.Recognize(out status);
+            _strokesToReco.Remove(ss);
 
             return rr.TopConfidence;
         }
@@ -339,10 +340,11 @@ namespace Scribbles.Editor
 
                     if (checkM.IsEmpty == false)
                     {
-                        // Integer division, so the percentage is truncated; a zero-width or
-                        // zero-height stroke box throws here.
-                        leftArea = 100 * (checkM.Width * checkM.Height)
-                          / ((stroke.GetBoundingBox()).Width
+                        // Integer division, so the percentage is truncated; long, so a large
+                        // stroke does not overflow. A zero-width or zero-height stroke box throws
+                        // here.
+                        leftArea = 100L * checkM.Width * checkM.Height
+                          / ((long)(stroke.GetBoundingBox()).Width
                           * (stroke.GetBoundingBox()).Height);
                     }
                     else
@@ -383,8 +385,8 @@ namespace Scribbles.Editor
 
                     if (checkM.IsEmpty == false)
                     {
-                        leftArea = 100 * (checkM.Width * checkM.Height)
-                          / ((stroke.GetBoundingBox()).Width
+                        leftArea = 100L * checkM.Width * checkM.Height
+                          / ((long)(stroke.GetBoundingBox()).Width
                           * (stroke.GetBoundingBox()).Height);
                     }
                     else

@@ -309,6 +309,7 @@ namespace Scribbles.Editor
                             }
                             else
                             {
+                                inkTimer.Stop();
                                 Trace.WriteLine("Old Overwrite mark not a character, canceling...");
                                 _display.DisplayMessage("Old Overwrite mark not a character, canceling...");
                                 _display.SetStatusMessage("Overwrite not a character");
@@ -337,7 +338,9 @@ namespace Scribbles.Editor
         /// </summary>
         public void ResetListener()
         {
-            // New recognizers drop any half-done move or overwrite along with state.
+            // New recognizers drop any half-done move or overwrite along with state, and the
+            // overwrite's timer with it.
+            inkTimer.Stop();
             _deleteReco = new DeleteRecognizer(_myInk);
             _insertReco = new InsertRecognizer(_myInk);
             _moveReco = new MoveRecognizer(_myInk);

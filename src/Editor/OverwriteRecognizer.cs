@@ -202,10 +202,11 @@ namespace Scribbles.Editor
 
             Trace.WriteLine("Old Overwrite strokes Bofore, Total #: " + oldStrokes.Count);
 
-            // Copies lying under the new mark by threshold 20 are deleted from the ink. This
-            // removes them while the same collection is being enumerated.
-            foreach (Stroke s in oldStrokes)
+            // Copies lying under the new mark by threshold 20 are deleted from the ink. The loop
+            // runs from the end, so removing a stroke skips none of the others.
+            for (int i = oldStrokes.Count - 1; i >= 0; i--)
             {
+                Stroke s = oldStrokes[i];
                 if (isStrokeInRect(s, replacingStrokes.GetBoundingBox(), 20d))
                 {
                     oldStrokes.Remove(s);

@@ -156,6 +156,31 @@ namespace Scribbles.Tests
         }
 
         [Fact]
+        public void MoveStartedAsAnOverwriteIsCancelledIsKept()
+        {
+            int timer = Settings.DefaultActionTimer;
+            Settings.DefaultActionTimer = 200;
+            try
+            {
+                using (Page page = Editing("cccc", "ol", "lo"))
+                {
+                    Rectangle cccc = page.WordBox(0), ol = page.WordBox(1), lo = page.WordBox(2);
+                    // a small ")" over a word starts an overwrite that the "(" then cancels
+                    int x = cccc.Left + cccc.Width / 2;
+                    Page.Drag(page.Note, new Point(x, cccc.Top + 3), new Point(x + 3, cccc.Top + cccc.Height / 2), new Point(x, cccc.Bottom - 3));
+                    Brackets(page, ol);
+                    Page.Pump(400);
+                    Page.Drag(page.Note, new Point(ol.Left + ol.Width / 2, ol.Top + 6), new Point(lo.Right + 20, ol.Top + 6));
+                    Assert.Equal("cccc lo ol", page.Text());
+                }
+            }
+            finally
+            {
+                Settings.DefaultActionTimer = timer;
+            }
+        }
+
+        [Fact]
         public void LetterWrittenOverAWordReplacesTheInkUnderIt()
         {
             int timer = Settings.DefaultActionTimer;
