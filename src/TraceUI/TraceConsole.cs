@@ -30,6 +30,7 @@ namespace Scribbles.TraceUI
 			InitializeComponent();
 
             this._manager = manager;
+            this.StartPosition = FormStartPosition.Manual;
             this.Location = new Point(0, 0);
 
             this.Hide();

@@ -87,9 +87,9 @@ namespace Scribbles.TraceUI
             }
             catch (Exception)
             {
-                // This call goes back through the registered listeners, including this one. If the
-                // console keeps throwing, it leads back into Write.
-                Trace.WriteLine("Unable to output to Trace Console");
+                // Written to the error stream: through the registered listeners it would come
+                // back into this Write while the console keeps throwing.
+                Console.Error.WriteLine("Unable to output to Trace Console");
             }
         }
 
