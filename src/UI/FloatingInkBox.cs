@@ -143,7 +143,10 @@ namespace Scribbles.UI
             // The ink's right edge is in ink space and must be converted to pixels before
             // comparing it with the form width.
             rightMost = new Point(ink.GetBoundingBox().Right, ink.GetBoundingBox().Y);
-            inkOverlay.Renderer.InkSpaceToPixel(inkPanel.CreateGraphics(), ref rightMost);
+            using (Graphics g = inkPanel.CreateGraphics())
+            {
+                inkOverlay.Renderer.InkSpaceToPixel(g, ref rightMost);
+            }
 
             // The box grows by 25 px each time ink comes within 25 px of the right edge, e.g. a
             // 200 px box with ink at 180 px becomes 225 px.
@@ -244,6 +247,8 @@ namespace Scribbles.UI
 				{
 					components.Dispose();
 				}
+				inkOverlay.Dispose();
+				inkTimer.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -307,9 +312,9 @@ namespace Scribbles.UI
         {
             base.OnMouseUp(e);
 
-            if (e.X <= this.Bounds.Left || e.X >= this.Bounds.Right)
+            if (e.X <= this.ClientRectangle.Left || e.X >= this.ClientRectangle.Right)
             {
-                if (e.Y <= this.Bounds.Top || e.Y <= this.Bounds.Bottom)
+                if (e.Y <= this.ClientRectangle.Top || e.Y >= this.ClientRectangle.Bottom)
                 {
                     this.inkTimer.Start();
                 }

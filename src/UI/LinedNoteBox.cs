@@ -110,8 +110,8 @@ namespace Scribbles.UI
 
 		public void PerformQueuedActions()
 		{
-			// actionQueue is created only by EnqueueAction, so calling this first throws.
-			while(actionQueue.Count > 0)
+			// actionQueue is created only by EnqueueAction; before that there is nothing to do.
+			while(actionQueue != null && actionQueue.Count > 0)
 			{
 				PerformAction(actionQueue.Dequeue() as ActionBase);
 			}
@@ -177,14 +177,17 @@ namespace Scribbles.UI
 
 				// Create new InkWordElement
 				InkWordElement wordElement = createInkWordElement(newInsertedStrokes);
+				if(wordElement == null)
+				{
+					dropUnreadInk(newInsertedStrokes, action.EditStrokes);
+					return;
+				}
 
 				// Adjust word to flow line height
 				Rectangle lineBounds = GetLineBoundingBox(line.LineNumber);
 				insertRect.Y = lineBounds.Y;
 				insertRect.Height = lineBounds.Height;
 
-				// createInkWordElement returns null when recognition fails, so wordElement.Text
-				// throws here in that case.
 				InkUtils.AdjustRectangleToWord(ref insertRect, wordElement.Text);
 
 				wordElement.BoundingBox = insertRect;
@@ -251,6 +254,11 @@ namespace Scribbles.UI
 
 					// Create new InkWordElement
 					InkWordElement wordElement = createInkWordElement(newInsertedStrokes);
+					if(wordElement == null)
+					{
+						dropUnreadInk(newInsertedStrokes, action.EditStrokes);
+						return;
+					}
 
 					// Adjust word to flow line height
 					Rectangle lineBounds = GetLineBoundingBox(line.LineNumber);
@@ -308,6 +316,12 @@ namespace Scribbles.UI
 
 			// Create new InkWordElement
 			InkWordElement wordElement = createInkWordElement(newInsertedStrokes);
+			if(wordElement == null)
+			{
+				_editOverlay.Ink.DeleteStrokes(action.OldOverwritedStrokes);
+				dropUnreadInk(newInsertedStrokes, action.EditStrokes);
+				return;
+			}
 
 			// Insert word
 			int index = line.LineElement.Elements.IndexOf(action.OverwritedWord);
@@ -354,6 +368,18 @@ namespace Scribbles.UI
 				default:
 					return null;
 			}
+		}
+
+		/// <summary>
+		/// Takes out again new ink that the recognizer can't read as a word, with the edit marks,
+		/// so the note stays as it was before the edit.
+		/// </summary>
+		void dropUnreadInk(Strokes newStrokes, Strokes editStrokes)
+		{
+			Document.StrokesDeleting(newStrokes);
+			Ink.DeleteStrokes(newStrokes);
+			_editOverlay.Ink.DeleteStrokes(editStrokes);
+			Refresh();
 		}
 
 		InkWordElement createInkWordElement(InkWordElement word)
@@ -674,9 +700,9 @@ namespace Scribbles.UI
 				string text = word.Text;
 				rightMost = base.PixelToInkSpaceX(Width);
 				// Wrap before a word that would pass the right edge of the control in ink space. A
-				// word wider than the whole line still goes on a line of its own, since x is reset
-				// to LeftMargin first.
-				if(x + word.BoundingBox.Width + wordSpacing > rightMost)
+				// word wider than the whole line still goes on a line of its own, and a first word
+				// stays on the first line, as no line is closed while it holds no words.
+				if(words.Count > 0 && x + word.BoundingBox.Width + wordSpacing > rightMost)
 				{
 					x = LeftMargin;
 					lineNum += LineHeight;
@@ -926,16 +952,23 @@ namespace Scribbles.UI
 
 		public void SaveNote(string fileName)
 		{
+			FileStream filestream = null;
 			try 
 			{
-				FileStream filestream = new FileStream(fileName, FileMode.Create, FileAccess.Write);
+				filestream = new FileStream(fileName, FileMode.Create, FileAccess.Write);
 				Document.Save(filestream);
 				Modified = false;
-				filestream.Close();
 			}
 			catch(IOException ex)
 			{
 				_statusDisplay.DisplayMessage(ex.Message);
+			}
+			finally
+			{
+				if(filestream != null)
+				{
+					filestream.Close();
+				}
 			}
 		}
 
@@ -948,9 +981,10 @@ namespace Scribbles.UI
 				_modeButton.InputMode = InputModes.TextInputMode; 
 			}
 
+			FileStream filestream = null;
 			try
 			{
-				FileStream filestream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+				filestream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
 				Agilix.Ink.Note.Document tempDocument = new Agilix.Ink.Note.Document();
 				// Loaded first, so a file that is not a note leaves the shown document and its
 				// handlers as they were.
@@ -968,8 +1002,7 @@ namespace Scribbles.UI
 				// The wait brings the loaded document's analysis up to date before it is shown.
 				tempDocument.WaitForBackgroundAnalysis();
 				Document = tempDocument;
-				Modified = true;
-				filestream.Close();
+				Modified = false;
 
 				Refresh();
 				updateStatusDisplay();
@@ -977,6 +1010,13 @@ namespace Scribbles.UI
 			catch(IOException ex)
 			{
 				_statusDisplay.DisplayMessage(ex.Message);
+			}
+			finally
+			{
+				if(filestream != null)
+				{
+					filestream.Close();
+				}
 			}
 		}
 
@@ -1126,13 +1166,12 @@ namespace Scribbles.UI
 							
 								if(!intersection.IsEmpty)
 								{
-									// Overlap as a percentage of the strokes' own area. The line
-									// with the largest share wins, and ">=" hands ties to the
-									// later line. A stroke box of zero width or height makes this
-									// divide by zero, which the catch below turns into a message
-									// box and a null result.
-									intArea = (intersection.Width * intersection.Height) * 100 / 
-										(strokes.GetBoundingBox().Width * strokes.GetBoundingBox().Height);
+									// Overlap as a percentage of the strokes' own area, in long so
+									// large strokes don't overflow. The line with the largest share
+									// wins, and ">=" hands ties to the later line. A side of zero
+									// counts as one unit, so a flat stroke box is measured and never divides by zero.
+									intArea = (int)((long)Math.Max(1, intersection.Width) * Math.Max(1, intersection.Height) * 100 / 
+										((long)Math.Max(1, strokes.GetBoundingBox().Width) * Math.Max(1, strokes.GetBoundingBox().Height)));
 								}
 								else
 								{
@@ -1219,12 +1258,10 @@ namespace Scribbles.UI
 		}
 		private Rectangle GetLineBoundingBox(int lineNum)
 		{
-			// The height is lineNum + LineHeight, not a whole line's height, so it grows by one
-			// unit for each line down.
 			return new Rectangle(LeftMargin,
 				TopMargin + lineNum * LineHeight,
 				PixelToInkSpaceX(Right),
-				lineNum + LineHeight);
+				LineHeight);
 		}
 		private void editOverlay_Stroke(object sender, InkCollectorStrokeEventArgs e)
 		{

@@ -155,8 +155,14 @@ namespace Scribbles.UI
 		protected override void Dispose( bool disposing )
 		{
 			if( disposing )
+			{
 				if(components != null)
 					components.Dispose();
+				if(inkImage != null)
+					inkImage.Dispose();
+				if(editImage != null)
+					editImage.Dispose();
+			}
 			base.Dispose( disposing );
 		}
 

@@ -76,10 +76,10 @@ namespace Scribbles.UI
 		private void extractWordElements()
 		{
 			// New notes can have no line elements yet; the null reference is swallowed, and
-			// _wordElements may stay null, so later members that use it can throw.
+			// _wordElements stays an empty list.
+			_wordElements = new Elements(_parent.Document, typeof(InkWordElement));
 			try
 			{
-				_wordElements = new Elements(_lineElement.SyncRoot, typeof(InkWordElement));
 				foreach (Element elem in _lineElement.Elements)
 				{
 					if (elem is InkWordElement)
@@ -96,7 +96,7 @@ namespace Scribbles.UI
 
 		private int calculateAvgSpacing()
 		{
-			Rectangle rect = _lineElement.BoundingBox;
+			Rectangle rect = (_lineElement != null) ? _lineElement.BoundingBox : Rectangle.Empty;
 			int spacing = 0;
 			for (int i = 0; i < _wordElements.Count - 1; i++)
 			{
@@ -117,9 +117,10 @@ namespace Scribbles.UI
 		{
 			// The shift uses the settings spacing rather than this line's measured spacing.
 			int displacement = wordElement.BoundingBox.Width + Settings.DefaultWordSpacing;
-			// Only the line element gets the word; _wordElements is not updated here, so
-			// WordElements and wrapping do not see it.
+			// The word list is read again from the line element, so WordElements and wrapping
+			// see the word.
 			LineElement.Elements.Insert(index, wordElement);
+			extractWordElements();
 			shiftWords(index + 1, displacement);
 		}
 
@@ -130,6 +131,7 @@ namespace Scribbles.UI
 			int index = LineElement.Elements.IndexOf(wordElement);
 			int displacement = wordElement.BoundingBox.Width + Settings.DefaultWordSpacing;
 			LineElement.Elements.Remove(wordElement);
+			extractWordElements();
 			shiftWords(index, -1 * displacement);
 		}
 

@@ -703,6 +703,7 @@ namespace Scribbles.UI
         {
             Splash aboutBox = new Splash();
             aboutBox.ShowDialog();
+            aboutBox.Dispose();
         }//end aboutScribbles_Click
 
         private void blackPen_Click(object sender, System.EventArgs e)

@@ -103,6 +103,18 @@ namespace Microsoft.Ink
             _control.Paint += new PaintEventHandler(control_Paint);
         }
 
+        /// <summary>
+        /// Stops collecting on the control for good.
+        /// </summary>
+        public void Dispose()
+        {
+            Enabled = false;
+            _control.MouseDown -= new MouseEventHandler(control_MouseDown);
+            _control.MouseMove -= new MouseEventHandler(control_MouseMove);
+            _control.MouseUp -= new MouseEventHandler(control_MouseUp);
+            _control.Paint -= new PaintEventHandler(control_Paint);
+        }
+
         public bool Enabled
         {
             get { return _enabledOverlays.Contains(this); }

@@ -27,6 +27,7 @@ namespace Scribbles.Tests
         class Probe : EditRecognizer
         {
             public int Gap(Point p, NoteLine line) { return checkPositionInLine(p, line); }
+            public NoteLine Line(Stroke s, NoteLine[] lines) { return majorityIntersection(s, lines); }
             public override bool Recognize(Stroke s, NoteLine[] lines) { return false; }
             public override void ClearAll() { }
         }
@@ -62,12 +63,50 @@ namespace Scribbles.Tests
                 Stroke across = overlay.CreateStroke(new Point[] { new Point(word.Left, y), new Point(word.Right, y) });
                 Stroke tooShort = overlay.CreateStroke(new Point[] { new Point(word.Left, y), new Point(word.Left + word.Width / 3, y) });
                 Stroke tooLow = overlay.CreateStroke(new Point[] { new Point(word.Left, y), new Point(word.Right, word.Bottom + 100) });
+                Point[] zigzag = new Point[7];
+                for (int i = 0; i < zigzag.Length; i++)
+                {
+                    zigzag[i] = new Point(word.Left + i * word.Width / 6, i % 2 == 0 ? word.Top + 100 : word.Bottom - 100);
+                }
+                Stroke scribble = overlay.CreateStroke(zigzag);
                 DeleteRecognizer delete = new DeleteRecognizer(overlay);
 
                 Assert.False(delete.Recognize(tooShort, page.Note.GetLines(tooShort)));
                 Assert.False(delete.Recognize(tooLow, page.Note.GetLines(tooLow)));
+                Assert.False(delete.Recognize(scribble, page.Note.GetLines(scribble)));
                 Assert.True(delete.Recognize(across, page.Note.GetLines(across)));
                 Assert.Same(page.Note.Document.Elements[0].Elements[0].Elements[0], delete.DeletedWord);
+            }
+        }
+
+        [Fact]
+        public void StrokeAcrossTheWholePageIsOnTheLineItCovers()
+        {
+            using (Page page = new Page())
+            {
+                page.Window.Width = 1200;
+                Page.Drag(page.Note, new Point(100, 91), new Point(100, 119));
+                page.Note.Document.WaitForBackgroundAnalysis();
+                Rectangle line = page.Note.Document.Elements[0].Elements[0].BoundingBox;
+                Stroke across = new Ink().CreateStroke(new Point[] { new Point(0, line.Top), new Point(page.Note.PixelToInkSpaceX(1150), line.Bottom) });
+                NoteLine[] lines = page.Note.GetLines(across);
+                Assert.Same(lines[0], new Probe().Line(across, lines));
+            }
+        }
+
+        [Fact]
+        public void WordsAddedToOrRemovedFromALineAreAmongItsWords()
+        {
+            using (Page page = new Page())
+            {
+                page.WriteLine(0, "ol", "lo");
+                NoteLine line = page.Note.GetLine(page.Note.Ink.Strokes);
+                InkWordElement ol = (InkWordElement)line.WordElements[0];
+                line.RemoveWordElement(ol);
+                Assert.Equal("lo ", line.ToString());
+                line.AddWordElement(ol, 1);
+                Assert.Equal("lo ol ", line.ToString());
+                page.Note.Document.WaitForBackgroundAnalysis();
             }
         }
     }
