@@ -1169,7 +1169,8 @@ namespace Scribbles.UI
 									// Overlap as a percentage of the strokes' own area, in long so
 									// large strokes don't overflow. The line with the largest share
 									// wins, and ">=" hands ties to the later line. A side of zero
-									// counts as one unit, so a flat stroke box is measured and never divides by zero.
+									// counts as one unit, so a flat stroke box is measured and
+									// never divides by zero.
 									intArea = (int)((long)Math.Max(1, intersection.Width) * Math.Max(1, intersection.Height) * 100 / 
 										((long)Math.Max(1, strokes.GetBoundingBox().Width) * Math.Max(1, strokes.GetBoundingBox().Height)));
 								}
