@@ -30,6 +30,18 @@ namespace Scribbles.Tests
             Note = Field<LinedNoteBox>(Window, "noteBox");
             Window.Show();
             Pump(50);
+            Collect();
+        }
+
+        /// <summary>
+        /// Mono's forms leave the Graphics they measure text with to the finalizer thread, whose
+        /// GDI+ and X calls would otherwise run beside this thread's: they are finalized here,
+        /// while this thread waits.
+        /// </summary>
+        static void Collect()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
 
         public static T Field<T>(object owner, string name)
@@ -209,6 +221,7 @@ namespace Scribbles.Tests
         public void Dispose()
         {
             Window.Dispose();
+            Collect();
         }
     }
 }
