@@ -316,9 +316,9 @@ namespace Scribbles.Editor
         protected NoteLine majorityIntersection(Stroke stroke, NoteLine[] lines)
         {
             NoteLine winner = null;
-            double leftArea = 0;
+            double intArea = 0;
 
-            double rightArea = 0;
+            double maxArea = 0;
 
             //ensure no spurious objects sent in
             if ((stroke != null) && lines != null)
@@ -336,25 +336,25 @@ namespace Scribbles.Editor
                     lineRect.Width = lines[i].NoteWidth;
 
 
-                    Rectangle checkM = Rectangle.Intersect(stroke.GetBoundingBox(), lineRect);
+                    Rectangle intersection = Rectangle.Intersect(stroke.GetBoundingBox(), lineRect);
 
-                    if (checkM.IsEmpty == false)
+                    if (intersection.IsEmpty == false)
                     {
                         // Integer division, so the percentage is truncated; long, so a large
                         // stroke does not overflow. A zero-width or zero-height stroke box throws
                         // here.
-                        leftArea = 100L * checkM.Width * checkM.Height
+                        intArea = 100L * intersection.Width * intersection.Height
                           / ((long)(stroke.GetBoundingBox()).Width
                           * (stroke.GetBoundingBox()).Height);
                     }
                     else
                     {
-                        leftArea = 0;
+                        intArea = 0;
                     }
 
-                    if (leftArea > rightArea)
+                    if (intArea > maxArea)
                     {
-                        rightArea = leftArea;
+                        maxArea = intArea;
                         winner = lines[i];
                     }
                 }
@@ -373,30 +373,30 @@ namespace Scribbles.Editor
         protected InkWordElement majorityIntersectionWord(Stroke stroke, Elements words)
         {
             InkWordElement winner = null;
-            double leftArea = 0;
+            double intArea = 0;
 
-            double rightArea = 0;
+            double maxArea = 0;
 
             foreach (Element el in words)
             {
                 if (el is InkWordElement)
                 {
-                    Rectangle checkM = Rectangle.Intersect(stroke.GetBoundingBox(), el.BoundingBox);
+                    Rectangle intersection = Rectangle.Intersect(stroke.GetBoundingBox(), el.BoundingBox);
 
-                    if (checkM.IsEmpty == false)
+                    if (intersection.IsEmpty == false)
                     {
-                        leftArea = 100L * checkM.Width * checkM.Height
+                        intArea = 100L * intersection.Width * intersection.Height
                           / ((long)(stroke.GetBoundingBox()).Width
                           * (stroke.GetBoundingBox()).Height);
                     }
                     else
                     {
-                        leftArea = 0;
+                        intArea = 0;
                     }
 
-                    if (leftArea > rightArea)
+                    if (intArea > maxArea)
                     {
-                        rightArea = leftArea;
+                        maxArea = intArea;
                         winner = (InkWordElement)el;
                     }
                 }
