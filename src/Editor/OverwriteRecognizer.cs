@@ -157,7 +157,7 @@ namespace Scribbles.Editor
                                 break;
                             }
                             else if (_overwritedWord != null &&
-                                _overwritedWord.Equals((InkWordElement)words[j]))
+                                _overwritedWord.Equals(words[j]))
                             {
                                 _overwriteMarks.Add(s);
                                 _isPartChar = true;

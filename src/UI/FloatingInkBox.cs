@@ -197,12 +197,12 @@ namespace Scribbles.UI
                     // knows no word was written.
                     if (action is InsertAction)
                     {
-                        (action as InsertAction).IsTimedOut = true;
+                        action.IsTimedOut = true;
                         (action as InsertAction).NewWordInk = null;
                     }
                     else if (action is DeleteAction)
                     {
-                        (action as DeleteAction).IsTimedOut = true;
+                        action.IsTimedOut = true;
                         (action as DeleteAction).NewWordInk = null;
                     }
                     actionPerformer.PerformAction(this.action);

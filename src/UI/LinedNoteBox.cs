@@ -402,7 +402,7 @@ namespace Scribbles.UI
 			Rectangle actionRect = new Rectangle(0,0,0,0);
 			if(action is InsertAction)
 			{
-				actionRect = (action as InsertAction).EditStrokes.GetBoundingBox();
+				actionRect = action.EditStrokes.GetBoundingBox();
 			}
 			else if(action is DeleteAction)
 			{
@@ -773,8 +773,8 @@ namespace Scribbles.UI
 							{
 								// We use this to calculate the wordspacing between words, if they are not 
 								// overlapping.
-								int spacing = (wordEl as Element).BoundingBox.Left - 
-									(prevEle as Element).BoundingBox.Right;
+								int spacing = wordEl.BoundingBox.Left - 
+									prevEle.BoundingBox.Right;
 								// Words that overlap fall back to the default spacing so the
 								// average stays positive.
 								if(spacing < 0)
