@@ -101,7 +101,6 @@ namespace Scribbles.Editor
             int distFromRight = 0;
 
             int strokeLeft;
-            int strokeRight;
             int elementLeft;
             int elementRight;
 

@@ -386,10 +386,8 @@ namespace Scribbles.UI
 		{
 			Strokes strokes = word.GetStrokes();
 
-			Alternates altsList = new Alternates(Document);
-			// The Alternates created on the line above is replaced at once; the new word shares
-			// the old word's alternates.
-			altsList = word.Alternates;
+			// The new word shares the old word's alternates.
+			Alternates altsList = word.Alternates;
 
 			InkWordElement newWord = new InkWordElement(Document, strokes.GetBoundingBox(),
 				Document.InkIds.CreateStrokeIds(strokes),
@@ -691,13 +689,10 @@ namespace Scribbles.UI
 			int y		= top + TopMargin;		
 			int x		= LeftMargin;
 
-			int lineNumber	= 0;
-			int lineNum		= y;
 			int rightMost;
 
 			foreach(InkWordElement word in wordElements)
 			{
-				string text = word.Text;
 				rightMost = base.PixelToInkSpaceX(Width);
 				// Wrap before a word that would pass the right edge of the control in ink space. A
 				// word wider than the whole line still goes on a line of its own, and a first word
@@ -705,8 +700,7 @@ namespace Scribbles.UI
 				if(words.Count > 0 && x + word.BoundingBox.Width + wordSpacing > rightMost)
 				{
 					x = LeftMargin;
-					lineNum += LineHeight;
-					lineNumber++;
+					y += LineHeight;
 
 					// The finished line takes the current word list; a fresh list is then made so
 					// later words don't alias into this line. lineStrokes is cleared only after
@@ -728,7 +722,7 @@ namespace Scribbles.UI
 				wordYCenter = (wordYCenter - TopMargin) % LineHeight;
 
 				strokes.Move(x - word.BoundingBox.X, 
-					lineNum + wordYCenter - 
+					y + wordYCenter - 
 					word.BoundingBox.Height / 2 - word.BoundingBox.Y);
 
 				lineStrokes.Add(strokes);
@@ -817,7 +811,6 @@ namespace Scribbles.UI
 
 			foreach(InkWordElement word in words)
 			{	
-				string text = word.Text;
 				int rightMost = base.PixelToInkSpaceX(Width);
 				if(x + word.BoundingBox.Width > rightMost)
 				{
@@ -915,20 +908,11 @@ namespace Scribbles.UI
 				Document.StrokesMoved(word.GetStrokes());
 				word.UpdateBoundingBox();
 
-				line.ToString();
-				nextLine.ToString();
-
 				line.AddWord(word);
 				nextLine.RemoveWord(word);
 
-				line.ToString();
-				nextLine.ToString();
-
 				nextX += word.BoundingBox.Width + line.WordSpacing;
 			}
-
-			line.ToString();
-			nextLine.ToString();
 
 			// Words left on the next line slide back to the left margin, keeping their spacing.
 			if(nextLine.WordElements.Count > 0)
@@ -936,18 +920,11 @@ namespace Scribbles.UI
 				xoffset = LeftMargin - nextLine.WordElements[0].BoundingBox.Left;
 				foreach(InkWordElement nWord in nextLine.WordElements)
 				{
-					string text = nWord.Alternates[0].Text;
-					Size dim = nWord.BoundingBox.Size;
-
 					nWord.GetStrokes().Move(xoffset, 0);
 					Document.StrokesMoved(nWord.GetStrokes());
 					nWord.UpdateBoundingBox();
-					dim = nWord.BoundingBox.Size;
 				}
 			}
-
-			Rectangle old1Rect = line.BoundingBox;
-			Rectangle old2Rect = nextLine.BoundingBox;
 		}
 
 		public void SaveNote(string fileName)
